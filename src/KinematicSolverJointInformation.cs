@@ -131,19 +131,19 @@ namespace Melmedex.Asm.Services.Kinematic
                 if (formulation.TranslationZ == GeneralJointData.TranslationalDOFBehavior.Free)
                     _dofNameIndexDictionary.Add("Translation Z", dofCounts++);
 
-                // Rotation is a single setting, so the Free, Free_Y, Free_Z and Spherical branches
+                // Rotation is a single setting, so the FreeX, FreeY, FreeZ and Free branches
                 // are mutually exclusive and at most one of them adds rotations.
-                if (formulation.Rotation == GeneralJointData.RotationalDOFBehavior.Free)
+                if (formulation.Rotation == GeneralJointData.RotationalDOFBehavior.FreeX)
                     _dofNameIndexDictionary.Add("Rotation X", dofCounts++);
 
-                if (formulation.Rotation == GeneralJointData.RotationalDOFBehavior.Free_Y)
+                if (formulation.Rotation == GeneralJointData.RotationalDOFBehavior.FreeY)
                     _dofNameIndexDictionary.Add("Rotation Y", dofCounts++);
 
-                if (formulation.Rotation == GeneralJointData.RotationalDOFBehavior.Free_Z)
+                if (formulation.Rotation == GeneralJointData.RotationalDOFBehavior.FreeZ)
                     _dofNameIndexDictionary.Add("Rotation Z", dofCounts);
 
-                //If the rotation behavior is spherical, then all three rotations are free
-                if (formulation.Rotation == GeneralJointData.RotationalDOFBehavior.Spherical)
+                //If the rotation behavior is free, then all three rotations are free
+                if (formulation.Rotation == GeneralJointData.RotationalDOFBehavior.Free)
                 {
                     _dofNameIndexDictionary.Add("Rotation X", dofCounts++);
                     _dofNameIndexDictionary.Add("Rotation Y", dofCounts++);
@@ -318,7 +318,7 @@ namespace Melmedex.Asm.Services.Kinematic
         public Quantity GetDirectionalTranslation(string translationDirection, Point3D newLocation)
         {
             Point3D deltaLocation = newLocation - _originalJointLocation;
-            return GetDirectionalTranslation(translationDirection, deltaLocation);
+            return GetDirectionalTranslation(translationDirection, new Vector3D(deltaLocation.ToArray()));
         }
 
         /// <summary>

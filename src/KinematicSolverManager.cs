@@ -42,7 +42,7 @@ namespace Melmedex.Asm.Services.Kinematic
             _iProvideKinematicSolver = new RbdSolverProvider();
             // The section tree is built once, here, against this provider, and is reused by every
             // later InteractiveJointConfigurationInitialisation call.
-            _treeSectionDescriptor = KinematicSectionsDefinition.CreateTreeSectionsDefinition(generateSolverRep: true, _iProvideKinematicSolver);
+            _treeSectionDescriptor = KinematicSectionsDefinition.CreateTreeSectionsDefinition(isInteractiveSolve: true, _iProvideKinematicSolver);
             _kinematicSolverPartInformationList = new List<KinematicSolverPartInformation>();
         }
 
