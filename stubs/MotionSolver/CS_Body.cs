@@ -1,7 +1,6 @@
 // Stand-in for the outside motion solver library, which cannot be had here.
 // Only the members the kinematic module calls exist; the kinematics are done for real.
 
-using System;
 using System.Linq;
 using Melmedex.Libraries.MathObjects;
 
@@ -21,7 +20,6 @@ namespace Ans.MotionSolver.MSolverLib.CSMotion
 
         public CS_Body()
         {
-            Id = -1;
             BodyType = E_BodyType.EBT_Rigid;
             Pose = new Transform4x4(new RotationMatrix(new double[] { 1, 0, 0, 0, 1, 0, 0, 0, 1 }), new Point3D(0, 0, 0));
             InertiaBodyCoordinateSystem = new CS_BodyCoordinateSystem(this);
@@ -35,12 +33,6 @@ namespace Ans.MotionSolver.MSolverLib.CSMotion
 
         /// <summary>A frame at the centre of mass with the body's orientation: the body pose itself.</summary>
         public CS_BodyCoordinateSystem InertiaBodyCoordinateSystem { get; private set; }
-
-        /// <summary>Mass as given (not used by the kinematics).</summary>
-        internal double Mass { get; private set; }
-
-        /// <summary>Ixx, Iyy, Izz, Ixy, Ixz, Iyz as given (not used by the kinematics).</summary>
-        internal double[] Inertia { get; private set; }
 
         /// <summary>Current global pose [R c]: R has the body axes as columns, c is the centre of mass.</summary>
         internal Transform4x4 Pose { get; set; }
@@ -57,21 +49,15 @@ namespace Ans.MotionSolver.MSolverLib.CSMotion
             Pose = new Transform4x4(new RotationMatrix(new double[] { m0, m1, m2, m3, m4, m5, m6, m7, m8 }), new Point3D(cx, cy, cz));
         }
 
-        /// <summary>Keeps the mass and inertia (not used by the kinematics).</summary>
+        /// <summary>Mass and inertia: the stand-in does kinematics only, where they play no part.</summary>
         public void SetMassAndInertia(double mass, double ixx, double iyy, double izz, double ixy, double ixz, double iyz)
         {
-            if (mass < 0)
-            {
-                throw new ArgumentOutOfRangeException(nameof(mass));
-            }
-            Mass = mass;
-            Inertia = new double[] { ixx, iyy, izz, ixy, ixz, iyz };
         }
 
         /// <summary>The body with this id in the default environment's system, or null.</summary>
         public static CS_Body Find(int id)
         {
-            return CS_Environment.GetDefault().System.Bodies.FirstOrDefault(b => b != null && b.Id == id);
+            return CS_Environment.GetDefault().System.Bodies.FirstOrDefault(b => b.Id == id);
         }
     }
 }

@@ -1,7 +1,6 @@
 // Stand-in for the outside motion solver library, which cannot be had here.
 // Only the members the kinematic module calls exist; the kinematics are done for real.
 
-using System;
 using System.Linq;
 using Melmedex.Libraries.MathObjects;
 
@@ -27,22 +26,6 @@ namespace Ans.MotionSolver.MSolverLib.CSMotion
         /// </summary>
         public CS_BodyCoordinateSystem(CS_Body body, E_BodyCoordinateSystemType type, double[] globalOrigin, CS_Basis basis)
         {
-            if (body == null)
-            {
-                throw new ArgumentNullException(nameof(body));
-            }
-            if (globalOrigin == null || globalOrigin.Length < 3)
-            {
-                throw new ArgumentException("Three coordinates are needed.", nameof(globalOrigin));
-            }
-            if (basis == null)
-            {
-                throw new ArgumentNullException(nameof(basis));
-            }
-            if (basis.Owner != null)
-            {
-                throw new ArgumentException("The basis already belongs to a frame.", nameof(basis));
-            }
             Body = body;
             Transform4x4 global = new Transform4x4(basis.AxesAsColumns(), new Point3D(globalOrigin[0], globalOrigin[1], globalOrigin[2]));
             _local = body.Pose.Inverse() * global;

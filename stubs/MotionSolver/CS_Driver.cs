@@ -1,8 +1,6 @@
 // Stand-in for the outside motion solver library, which cannot be had here.
 // Only the members the kinematic module calls exist; the kinematics are done for real.
 
-using System;
-
 namespace Ans.MotionSolver.MSolverLib.CSMotion
 {
     /// <summary>
@@ -23,14 +21,6 @@ namespace Ans.MotionSolver.MSolverLib.CSMotion
 
         public CS_Driver(CS_Joint joint, int[] components, E_MotionType type)
         {
-            if (joint == null)
-            {
-                throw new ArgumentNullException(nameof(joint));
-            }
-            if (components == null || components.Length == 0)
-            {
-                throw new ArgumentException("One component is needed.", nameof(components));
-            }
             _joint = joint;
             _dofIndex = components[0];
         }
@@ -58,11 +48,6 @@ namespace Ans.MotionSolver.MSolverLib.CSMotion
         internal CS_PolynomialTable Table
         {
             get { return _table; }
-        }
-
-        internal CS_Measure InputMeasure
-        {
-            get { return _inputMeasure; }
         }
     }
 }

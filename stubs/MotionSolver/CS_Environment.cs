@@ -123,14 +123,6 @@ namespace Ans.MotionSolver.MSolverLib.CSMotion
             {
                 return false;
             }
-            catch (ArgumentException)
-            {
-                return false;
-            }
-            catch (NotSupportedException)
-            {
-                return false;
-            }
         }
 
         /// <summary>
@@ -147,26 +139,12 @@ namespace Ans.MotionSolver.MSolverLib.CSMotion
             }
             foreach (CS_Driver driver in Drivers)
             {
-                if (driver.Table == null)
-                {
-                    return "driver without table";
-                }
-                double[] jointValues;
-                if (!values.TryGetValue(driver.Joint, out jointValues))
-                {
-                    jointValues = driver.Joint.DofValues;
-                    values[driver.Joint] = jointValues;
-                }
+                double[] jointValues = values[driver.Joint];
                 if (driver.DofIndex < 0 || driver.DofIndex >= jointValues.Length)
                 {
                     return "driver dof " + driver.DofIndex + " not free on joint " + driver.Joint.Id;
                 }
-                double value = driver.Table.ValueAt(time);
-                if (double.IsNaN(value) || double.IsInfinity(value))
-                {
-                    return "driver value not finite";
-                }
-                jointValues[driver.DofIndex] = value;
+                jointValues[driver.DofIndex] = driver.Table.ValueAt(time);
             }
 
             // 2. Place the bodies breadth first from ground.

@@ -1,8 +1,6 @@
 // Stand-in for the outside motion solver library, which cannot be had here.
 // Only the members the kinematic module calls exist; the kinematics are done for real.
 
-using System;
-
 namespace Ans.MotionSolver.MSolverLib.CSMotion
 {
     /// <summary>
@@ -13,20 +11,13 @@ namespace Ans.MotionSolver.MSolverLib.CSMotion
     /// </summary>
     public abstract class CS_Joint
     {
+        // The free components (0..5 = TX, TY, TZ, RX, RY, RZ) in order; a driver's index points into this.
         private readonly int[] _freeDofs;
         private double[] _values;
 
         protected CS_Joint(CS_BodyCoordinateSystem referenceCoordinateSystem, CS_BodyCoordinateSystem movingCoordinateSystem,
                            int freeX, int freeY, int freeZ, int freeRX, int freeRY, int freeRZ)
         {
-            if (referenceCoordinateSystem == null)
-            {
-                throw new ArgumentNullException(nameof(referenceCoordinateSystem));
-            }
-            if (movingCoordinateSystem == null)
-            {
-                throw new ArgumentNullException(nameof(movingCoordinateSystem));
-            }
             ReferenceCoordinateSystem = referenceCoordinateSystem;
             MovingCoordinateSystem = movingCoordinateSystem;
 
@@ -59,14 +50,8 @@ namespace Ans.MotionSolver.MSolverLib.CSMotion
             get { return false; }
         }
 
-        /// <summary>The free components (0..5 = TX, TY, TZ, RX, RY, RZ) in order; a driver's index points into this.</summary>
-        public int[] FreeDofs
-        {
-            get { return (int[])_freeDofs.Clone(); }
-        }
-
         /// <summary>The current values of the free components (lengths in m, angles in radians).</summary>
-        public double[] DofValues
+        internal double[] DofValues
         {
             get { return (double[])_values.Clone(); }
         }

@@ -1,8 +1,6 @@
 // Stand-in for the outside motion solver library, which cannot be had here.
 // Only the members the kinematic module calls exist; the kinematics are done for real.
 
-using System;
-
 namespace Ans.MotionSolver.MSolverLib.CSMotion
 {
     /// <summary>A polynomial of time: value(t) = c0 + c1·t + c2·t² + …</summary>
@@ -16,20 +14,12 @@ namespace Ans.MotionSolver.MSolverLib.CSMotion
         /// </summary>
         public void Initialize(int n1, int n2, double[] coefficients)
         {
-            if (coefficients == null || coefficients.Length == 0)
-            {
-                throw new ArgumentException("At least one coefficient is needed.", nameof(coefficients));
-            }
             _coefficients = (double[])coefficients.Clone();
         }
 
-        /// <summary>The polynomial's value at time t (NaN before Initialize).</summary>
+        /// <summary>The polynomial's value at time t.</summary>
         internal double ValueAt(double t)
         {
-            if (_coefficients == null)
-            {
-                return double.NaN;
-            }
             double value = 0.0;
             for (int k = _coefficients.Length - 1; k >= 0; k--)
             {

@@ -1,7 +1,6 @@
 // Stand-in for the outside motion solver library, which cannot be had here.
 // Only the members the kinematic module calls exist; the kinematics are done for real.
 
-using System;
 using System.Collections.Generic;
 
 namespace Ans.MotionSolver.MSolverLib.CSMotion
@@ -17,7 +16,6 @@ namespace Ans.MotionSolver.MSolverLib.CSMotion
         internal CS_System()
         {
             _ground = new CS_Body { Name = "Ground" };
-            _ground.Id = 0;
             Bodies = new List<CS_Body> { _ground };
             Joints = new List<CS_Joint>();
             Size = 1.0;
@@ -39,36 +37,14 @@ namespace Ans.MotionSolver.MSolverLib.CSMotion
         /// <summary>Adds the body and gives it the next body id (from 1).</summary>
         public void AddBody(CS_Body body)
         {
-            if (body == null)
-            {
-                throw new ArgumentNullException(nameof(body));
-            }
-            if (Bodies.Contains(body))
-            {
-                return;
-            }
-            if (body.Id < 0)
-            {
-                body.Id = _nextBodyId++;
-            }
+            body.Id = _nextBodyId++;
             Bodies.Add(body);
         }
 
         /// <summary>Adds the joint and gives it the next joint id (from 1).</summary>
         public void AddJoint(CS_Joint joint)
         {
-            if (joint == null)
-            {
-                throw new ArgumentNullException(nameof(joint));
-            }
-            if (Joints.Contains(joint))
-            {
-                return;
-            }
-            if (joint.Id <= 0)
-            {
-                joint.Id = _nextJointId++;
-            }
+            joint.Id = _nextJointId++;
             Joints.Add(joint);
         }
 
