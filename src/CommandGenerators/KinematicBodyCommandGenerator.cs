@@ -6,6 +6,7 @@ using Melmedex.Asm.Services.SolverRepManagement.Interfaces;
 using Melmedex.Asm.Services.SolverRepManagement.Sections;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 
 namespace Melmedex.Asm.Services.Kinematic.CommandGenerators
@@ -35,7 +36,7 @@ namespace Melmedex.Asm.Services.Kinematic.CommandGenerators
             command.WriteLine($"{bodyRep.GetBodyScriptName()}.BodyType = CS_Body.E_BodyType.E_Rigid");
             // E15 keeps about sixteen significant digits, so the doubles pass through the script
             // text with almost no rounding.
-            command.WriteLine("{0}.SetCenterOfMassAndOrientationMatrix(" +
+            command.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0}.SetCenterOfMassAndOrientationMatrix(" +
                       "{1:E15},{2:E15},{3:E15}," +
                       "{4:E15},{5:E15},{6:E15}," +
                       "{7:E15},{8:E15},{9:E15}," +
@@ -52,8 +53,8 @@ namespace Melmedex.Asm.Services.Kinematic.CommandGenerators
                       bodyRep.OrientationMatrix[5],
                       bodyRep.OrientationMatrix[6],
                       bodyRep.OrientationMatrix[7],
-                      bodyRep.OrientationMatrix[8]);
-            command.WriteLine("{0}.SetMassAndInertia({1:E15},{2:E15},{3:E15},{4:E15},0.0,0.0,0.0)", bodyRep.GetBodyScriptName(), bodyRep.Mass, bodyRep.Ixx, bodyRep.Iyy, bodyRep.Izz);
+                      bodyRep.OrientationMatrix[8]));
+            command.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0}.SetMassAndInertia({1:E15},{2:E15},{3:E15},{4:E15},0.0,0.0,0.0)", bodyRep.GetBodyScriptName(), bodyRep.Mass, bodyRep.Ixx, bodyRep.Iyy, bodyRep.Izz));
             command.WriteLine($"system.AddBody({bodyRep.GetBodyScriptName()})");
             command.WriteLine("\n");
         }

@@ -4,6 +4,7 @@ using Melmedex.Asm.Services.SolverRepManagement;
 using Melmedex.Asm.Services.SolverRepManagement.Interfaces;
 using Melmedex.Asm.Services.SolverRepManagement.Sections;
 using Melmedex.Libraries.MathObjects;
+using System.Globalization;
 using System.IO;
 
 namespace Melmedex.Asm.Services.Kinematic.CommandGenerators
@@ -48,13 +49,13 @@ namespace Melmedex.Asm.Services.Kinematic.CommandGenerators
 
                 for (int col = 0; col < 3; col++)
                 {
-                    command.WriteLine("{0}.Matrix[{1:d},{2:d}] = {3:E15}", basisName, row, col, axis[col]);
+                    command.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0}.Matrix[{1:d},{2:d}] = {3:E15}", basisName, row, col, axis[col]));
                 }
             }
 
             // xyz is reused for every coordinate system, so it must be consumed on the next line
             // before the next system is written.
-            command.WriteLine("xyz = Array[float](({0:E15},{1:E15},{2:E15}))", origin[0], origin[1], origin[2]);
+            command.WriteLine(string.Format(CultureInfo.InvariantCulture, "xyz = Array[float](({0:E15},{1:E15},{2:E15}))", origin[0], origin[1], origin[2]));
             command.WriteLine($"{csRep.GetCoordSysScriptName()} = CS_BodyCoordinateSystem( " +
                               $"{csRep.BodyScriptName}, " +
                               "CS_BodyCoordinateSystem.E_BodyCoordinateSystemType.E_Part, xyz, " +

@@ -3,6 +3,7 @@ using Melmedex.Asm.Services.Kinematic.SolverReps;
 using Melmedex.Asm.Services.SolverRepManagement;
 using Melmedex.Asm.Services.SolverRepManagement.Interfaces;
 using Melmedex.Asm.Services.SolverRepManagement.Sections;
+using System.Globalization;
 using System.IO;
 
 namespace Melmedex.Asm.Services.Kinematic.CommandGenerators
@@ -19,7 +20,7 @@ namespace Melmedex.Asm.Services.Kinematic.CommandGenerators
             if (!(iSolverRep is KinematicInertiaLoadRep rep)) { return; }
 
             // Gravity is written as one constant acceleration vector.
-            command.WriteLine("environment.AddConstantGravity({0:E15},{1:E15},{2:E15})\n", rep.Acceleration[0], rep.Acceleration[1], rep.Acceleration[2]);
+            command.WriteLine(string.Format(CultureInfo.InvariantCulture, "environment.AddConstantGravity({0:E15},{1:E15},{2:E15})\n", rep.Acceleration[0], rep.Acceleration[1], rep.Acceleration[2]));
         }
     }
 }

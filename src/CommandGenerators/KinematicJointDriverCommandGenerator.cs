@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using Melmedex.Asm.Services.Kinematic.SolverReps;
 using Melmedex.Asm.Services.SolverRepManagement;
@@ -51,7 +52,7 @@ namespace Melmedex.Asm.Services.Kinematic.CommandGenerators
             command.WriteLine("coef = Array.CreateInstance(float,1)\n");
             // With one coefficient the table holds a constant, so the driven quantity stays at
             // Magnitude over time, e.g. Magnitude 2 gives 2 at every time.
-            command.WriteLine("coef[0] = {0}\n", rbdJointDriverRep.Magnitude);
+            command.WriteLine(string.Format(CultureInfo.InvariantCulture, "coef[0] = {0}\n", rbdJointDriverRep.Magnitude));
             command.WriteLine("table.Initialize(1,1, coef)\n");
 
             // Get a handle to the measure of time of solution.

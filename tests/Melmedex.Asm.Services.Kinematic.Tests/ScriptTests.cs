@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -42,6 +43,17 @@ namespace Melmedex.Asm.Services.Kinematic.Tests
                 .Select(text => script.IndexOf(text)).ToArray();
             Assert.DoesNotContain(-1, order);
             Assert.Equal(order.OrderBy(i => i), order);
+
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.DoesNotMatch(@"\d,\d{15}E", Script(AssemblyBuilder.Build()));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
