@@ -137,7 +137,7 @@ namespace Melmedex.Asm.Services.Kinematic
             CS_Body body = new CS_Body
             {
                 Name = name,
-                BodyType = CS_Body.E_BodyType.EBT_Elastic
+                BodyType = CS_Body.E_BodyType.EBT_Rigid
             };
             body.SetCenterOfMassAndOrientationMatrix(centerOfMass[0], centerOfMass[1], centerOfMass[2],
                                                      orientationMatrix[0], orientationMatrix[1], orientationMatrix[2],

@@ -34,6 +34,7 @@ namespace Melmedex.Asm.Services.Kinematic.Tests
 
             CS_System system = CS_Environment.GetDefault().System;
             Assert.Equal(4, system.Bodies.Count);
+            Assert.All(system.Bodies, body => Assert.Equal(CS_Body.E_BodyType.EBT_Rigid, body.BodyType));
             Assert.Equal(3, system.Joints.Count);
             var diagonals = assembly.KinematicBodies.Values.Select(b => Math.Sqrt(b.BoxMin.Zip(b.BoxMax, (lo, hi) => (hi - lo) * (hi - lo)).Sum())).ToList();
             Assert.Equal(KinematicBodyCommandGenerator.CalculateModelSize(diagonals), system.Size, 12);
