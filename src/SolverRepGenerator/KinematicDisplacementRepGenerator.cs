@@ -99,18 +99,18 @@ namespace Melmedex.Asm.Services.Kinematic.SolverRepGenerator
         public bool IsDofFreeOrNonZero(DisplacementData displacement, string dofName)
         {
             // For component input, a degree of freedom counts as free when it is marked free or
-            // its value is zero.
+            // its value is nonzero.
             if (displacement.Specify == DisplacementType.Components)
             {
                 bool freeComponents = GeneratorUtilities.IsTranslationRotationFree(displacement, dofName);
                 bool nonZeroComponents = !GeneratorUtilities.IsTranslationRotationZero(displacement, dofName);
 
-                return freeComponents || !nonZeroComponents;
+                return freeComponents || nonZeroComponents;
             }
-            // For vector input, only a zero vector frees anything, and then only the kind that
-            // matches IsAngular: zero translation frees X, Y and Z, zero rotation frees the three
-            // rotations.
-            if (!GeneratorUtilities.IsVectorNonZero(displacement.Vector))
+            // For vector input, only a nonzero vector frees anything, and then only the kind that
+            // matches IsAngular: nonzero translation frees X, Y and Z, nonzero rotation frees the
+            // three rotations.
+            if (GeneratorUtilities.IsVectorNonZero(displacement.Vector))
             {
                 if (dofName == "Translation X" || dofName == "Translation Y" || dofName == "Translation Z")
                 {
@@ -124,7 +124,7 @@ namespace Melmedex.Asm.Services.Kinematic.SolverRepGenerator
                         return true;
                 }
             }
-            // A nonzero vector, or a name that matches no degree of freedom, leaves it
+            // A zero vector, or a name that matches no degree of freedom, leaves it
             // constrained.
             return false;
         }

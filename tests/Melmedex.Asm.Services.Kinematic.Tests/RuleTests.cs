@@ -106,7 +106,7 @@ namespace Melmedex.Asm.Services.Kinematic.Tests
         }
 
         [Fact]
-        public void DisplacementDofsAreFreeWhenMarkedFreeOrZero()
+        public void DisplacementDofsAreFreeWhenMarkedFreeOrNonZero()
         {
             var generator = new KinematicDisplacementRepGenerator(new KinematicSolverRepManager());
             ExpressionData Value(double value) => new ExpressionData { Quantity = new QuantityData { Value = value } };
@@ -115,14 +115,14 @@ namespace Melmedex.Asm.Services.Kinematic.Tests
             var components = new DisplacementData { Specify = DisplacementType.Components, TranslationX = free, TranslationY = Value(0), TranslationZ = Value(0.01) };
 
             Assert.True(generator.IsDofFreeOrNonZero(components, "Translation X"));
-            Assert.True(generator.IsDofFreeOrNonZero(components, "Translation Y"));
-            Assert.False(generator.IsDofFreeOrNonZero(components, "Translation Z"));
+            Assert.False(generator.IsDofFreeOrNonZero(components, "Translation Y"));
+            Assert.True(generator.IsDofFreeOrNonZero(components, "Translation Z"));
 
             var zeroRotation = new DisplacementData { Specify = DisplacementType.Vector, IsAngular = true, Vector = new VectorData { DefineBy = VectorDefineBy.Vector, Magnitude = Value(0) } };
+            Assert.False(generator.IsDofFreeOrNonZero(zeroRotation, "Rotation Y"));
+            zeroRotation.Vector.Magnitude = Value(0.2);
             Assert.True(generator.IsDofFreeOrNonZero(zeroRotation, "Rotation Y"));
             Assert.False(generator.IsDofFreeOrNonZero(zeroRotation, "Translation Y"));
-            zeroRotation.Vector.Magnitude = Value(0.2);
-            Assert.False(generator.IsDofFreeOrNonZero(zeroRotation, "Rotation Y"));
         }
     }
 }
