@@ -88,6 +88,7 @@ namespace Melmedex.Asm.Services.Kinematic.SolverRepGenerator
 
             var mobileParts = jointData.Location2.References;
 
+            int index = 0;
             foreach (ReferenceData basePart in baseParts)
             {
                 long basePartId = -1;
@@ -98,15 +99,17 @@ namespace Melmedex.Asm.Services.Kinematic.SolverRepGenerator
 
                 foreach (ReferenceData mobilePart in mobileParts)
                 {
-                    // One joint is made for every base and mobile pair, and each uses the same
-                    // joint id.
-                    GenerateRepsForJoint(jointData, basePartId, mobilePart.PartId, freeX, freeY, freeZ, freeRotationX, freeRotationY, freeRotationZ);
+                    // One joint is made for every base and mobile pair; each extra pair gets a
+                    // numbered id, for example 8, 8:2, 8:3 for joint id 8, so the ids stay distinct.
+                    index++;
+                    string jointId = index > 1 ? jointData.Id + ":" + index : jointData.Id.ToString();
+                    GenerateRepsForJoint(jointData, basePartId, mobilePart.PartId, freeX, freeY, freeZ, freeRotationX, freeRotationY, freeRotationZ, jointId);
                 }
             }
         }
 
         private void GenerateRepsForJoint(JointData joint, long basePartId, long mobilePartId, bool freeX, bool freeY, bool freeZ,
-            bool freeRX, bool freeRY, bool freeRZ)
+            bool freeRX, bool freeRY, bool freeRZ, string jointId)
         {
             var jointBehaviorData = joint.JointBehaviorData;
             if (jointBehaviorData == null)
@@ -146,7 +149,7 @@ namespace Melmedex.Asm.Services.Kinematic.SolverRepGenerator
                 new Vector3D(refFrameData.XAxis), new Vector3D(refFrameData.YAxis), new Vector3D(refFrameData.ZAxis), CurrentSolverRepManager);
 
             // Create and add the joint rep to the dto
-            GeneratorUtilities.CreateAndAddJointRepToDTO(joint, jointBehaviorData.JointType, coordinateSystemRep1, coordinateSystemRep2, CurrentSolverRepManager, freeX, freeY, freeZ, freeRX, freeRY, freeRZ, joint.Id.ToString());
+            GeneratorUtilities.CreateAndAddJointRepToDTO(joint, jointBehaviorData.JointType, coordinateSystemRep1, coordinateSystemRep2, CurrentSolverRepManager, freeX, freeY, freeZ, freeRX, freeRY, freeRZ, jointId);
         }
 
         /// <summary>

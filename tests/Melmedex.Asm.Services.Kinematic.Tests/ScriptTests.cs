@@ -57,6 +57,21 @@ namespace Melmedex.Asm.Services.Kinematic.Tests
         }
 
         [Fact]
+        public void AJointOnSeveralPartsGivesEachPairItsOwnJointId()
+        {
+            var assembly = new PhysicsDataContainer();
+            ReferenceFrameData frame = AssemblyBuilder.AddGlobalFrame(assembly);
+            ReferenceData a = AssemblyBuilder.AddPart(assembly, 101, 1, new[] { 0.0, 0.0, 0.0 }, new[] { 0.2, 0.2, 0.2 });
+            ReferenceData b = AssemblyBuilder.AddPart(assembly, 102, 2, new[] { 1.0, 0.0, 0.0 }, new[] { 0.2, 0.2, 0.2 });
+            AssemblyBuilder.AddJoint(assembly, 60, JointType.Revolute, null, a, frame).Location2.References.Add(b);
+
+            string script = Script(assembly);
+
+            Assert.Contains("revoluteJoint1.Name = '60'", script);
+            Assert.Contains("revoluteJoint2.Name = '60:2'", script);
+        }
+
+        [Fact]
         public void SupportsBondedContactsAndDisplacementsBecomeJointsToTheirBodies()
         {
             var assembly = new PhysicsDataContainer();
