@@ -47,8 +47,8 @@ namespace Melmedex.Asm.Services.Kinematic.SolverRepGenerator
             if (contactBehaviorData == null || contactBehaviorData.ContactType != ContactType.Bonded)
                 return;
 
-            var basePartIds = contactData.Location1.References;
-            var mobilePartIds = contactData.Location2.References;
+            var baseParts = contactData.Location1.References;
+            var mobileParts = contactData.Location2.References;
             // First throws if no global reference frame is registered, so that frame must exist
             // before contacts are generated.
             var globalRefFrame = CurrentSolverRepManager.GetDTO<ReferenceFrameData>().First(x => x.IsGlobal);
@@ -56,12 +56,12 @@ namespace Melmedex.Asm.Services.Kinematic.SolverRepGenerator
             // The counter runs across every base and mobile pair, so with 2 base parts and 3
             // mobile parts the joints get the ids 5, 5:2 up to 5:6 for contact id 5.
             int index = 0;
-            foreach (var referencePart in basePartIds)
+            foreach (var referencePart in baseParts)
             {
                 // The body rep for each part must already exist; First throws when a referenced
                 // part has no body rep, so bodies are generated before contacts.
                 KinematicBodyRep baseSolverRep = CurrentSolverRepManager.GetSolverReps<KinematicBodyRepGenerator>().First(kinematicBodyRep => (kinematicBodyRep as KinematicBodyRep).PartId == referencePart.PartId) as KinematicBodyRep;
-                foreach (var mobilePart in mobilePartIds)
+                foreach (var mobilePart in mobileParts)
                 {
                     // Kinematic Body Reps
                     KinematicBodyRep mobileSolverRep = CurrentSolverRepManager.GetSolverReps<KinematicBodyRepGenerator>().First(kinematicBodyRep => (kinematicBodyRep as KinematicBodyRep).PartId == mobilePart.PartId) as KinematicBodyRep;
@@ -70,13 +70,13 @@ namespace Melmedex.Asm.Services.Kinematic.SolverRepGenerator
                     Point3D refFramePoint = new Point3D(globalRefFrame.OriginX, globalRefFrame.OriginY, globalRefFrame.OriginZ);
                     // Both frames use the global frame axes and origin, so the bond fixes the two
                     // bodies in their current relative placement.
-                    Vector3D xyzAxes = new Vector3D(globalRefFrame.XAxis);
-                    Vector3D yzxAxes = new Vector3D(globalRefFrame.YAxis);
-                    Vector3D zxyAxes = new Vector3D(globalRefFrame.ZAxis);
+                    Vector3D xAxis = new Vector3D(globalRefFrame.XAxis);
+                    Vector3D yAxis = new Vector3D(globalRefFrame.YAxis);
+                    Vector3D zAxis = new Vector3D(globalRefFrame.ZAxis);
 
                     //  Global RefFrame Reps
-                    KinematicCoordinateSystemRep coordinateSystemRep1 = GeneratorUtilities.CreateAndAddReferenceFrameRepToDTO(globalRefFrame, baseSolverRep, refFramePoint, xyzAxes, yzxAxes, zxyAxes, CurrentSolverRepManager);
-                    KinematicCoordinateSystemRep coordinateSystemRep2 = GeneratorUtilities.CreateAndAddReferenceFrameRepToDTO(globalRefFrame, mobileSolverRep, refFramePoint, xyzAxes, yzxAxes, zxyAxes, CurrentSolverRepManager);
+                    KinematicCoordinateSystemRep coordinateSystemRep1 = GeneratorUtilities.CreateAndAddReferenceFrameRepToDTO(globalRefFrame, baseSolverRep, refFramePoint, xAxis, yAxis, zAxis, CurrentSolverRepManager);
+                    KinematicCoordinateSystemRep coordinateSystemRep2 = GeneratorUtilities.CreateAndAddReferenceFrameRepToDTO(globalRefFrame, mobileSolverRep, refFramePoint, xAxis, yAxis, zAxis, CurrentSolverRepManager);
 
 		    // The first pair keeps the plain contact id, and later pairs add ":" and the count so
 		    // no two joints from one contact share an id.

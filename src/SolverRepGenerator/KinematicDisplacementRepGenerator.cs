@@ -60,17 +60,17 @@ namespace Melmedex.Asm.Services.Kinematic.SolverRepGenerator
               .First(kinematicBodyRep => (kinematicBodyRep as KinematicBodyRep).ReferenceId == mobilePart.ReferenceId) as KinematicBodyRep;
 
             // Local Reference frame
-            Vector3D xyzAxes = new Vector3D(referenceFrameData.XAxis);
-            Vector3D yzxAxes = new Vector3D(referenceFrameData.YAxis);
-            Vector3D zxyAxes = new Vector3D(referenceFrameData.ZAxis);
+            Vector3D xAxis = new Vector3D(referenceFrameData.XAxis);
+            Vector3D yAxis = new Vector3D(referenceFrameData.YAxis);
+            Vector3D zAxis = new Vector3D(referenceFrameData.ZAxis);
 
             //  RefFrame Reps
-            KinematicCoordinateSystemRep coordinateSystemRep1 = GeneratorUtilities.CreateAndAddReferenceFrameRepToDTO(referenceFrameData, null, refFramePoint, xyzAxes, yzxAxes,
-              zxyAxes, CurrentSolverRepManager);
+            KinematicCoordinateSystemRep coordinateSystemRep1 = GeneratorUtilities.CreateAndAddReferenceFrameRepToDTO(referenceFrameData, null, refFramePoint, xAxis, yAxis,
+              zAxis, CurrentSolverRepManager);
             // The first frame has no body and the second sits on the driven body, so the joint
             // ties that body to ground at the same point and axes.
-            KinematicCoordinateSystemRep coordinateSystemRep2 = GeneratorUtilities.CreateAndAddReferenceFrameRepToDTO(referenceFrameData, mobileSolverRep, refFramePoint, xyzAxes, yzxAxes,
-              zxyAxes, CurrentSolverRepManager);
+            KinematicCoordinateSystemRep coordinateSystemRep2 = GeneratorUtilities.CreateAndAddReferenceFrameRepToDTO(referenceFrameData, mobileSolverRep, refFramePoint, xAxis, yAxis,
+              zAxis, CurrentSolverRepManager);
 
             // Translational degrees of freedom.
             bool xFree = IsDofFreeOrNonZero(displacement, "Translation X");

@@ -57,19 +57,19 @@ namespace Melmedex.Asm.Services.Kinematic.SolverRepGenerator
                 .First(kinematicBodyRep => (kinematicBodyRep as KinematicBodyRep).ReferenceId == mobilePart.ReferenceId) as KinematicBodyRep;
 
                 Point3D refFramePoint = new Point3D(globalRefFrame.OriginX, globalRefFrame.OriginY, globalRefFrame.OriginZ);
-                Vector3D xyzAxes = new Vector3D(globalRefFrame.XAxis);
-                Vector3D yzxAxes = new Vector3D(globalRefFrame.YAxis);
-                Vector3D zxyAxes = new Vector3D(globalRefFrame.ZAxis);
+                Vector3D xAxis = new Vector3D(globalRefFrame.XAxis);
+                Vector3D yAxis = new Vector3D(globalRefFrame.YAxis);
+                Vector3D zAxis = new Vector3D(globalRefFrame.ZAxis);
 
                 //  Global RefFrame Reps
                 KinematicCoordinateSystemRep coordinateSystemRep1 =
-                  GeneratorUtilities.CreateAndAddReferenceFrameRepToDTO(globalRefFrame, null, refFramePoint, xyzAxes,
-                                                                        yzxAxes, zxyAxes, CurrentSolverRepManager);
+                  GeneratorUtilities.CreateAndAddReferenceFrameRepToDTO(globalRefFrame, null, refFramePoint, xAxis,
+                                                                        yAxis, zAxis, CurrentSolverRepManager);
                 // The first frame has no body, so the fixed joint holds each supported part to
                 // ground at the global origin and axes.
                 KinematicCoordinateSystemRep coordinateSystemRep2 =
                   GeneratorUtilities.CreateAndAddReferenceFrameRepToDTO(globalRefFrame, mobileSolverRep, refFramePoint,
-                                                                        xyzAxes, yzxAxes, zxyAxes, CurrentSolverRepManager);
+                                                                        xAxis, yAxis, zAxis, CurrentSolverRepManager);
 
                 string jointId = (support.Id.ToString());
                 index++;
