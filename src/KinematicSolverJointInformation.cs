@@ -49,7 +49,7 @@ namespace Melmedex.Asm.Services.Kinematic
             get { return _id; }
         }
 
-        public Point3D LastValidOriginDictionary { get; set; }
+        public Point3D LastValidOrigin { get; set; }
 
         /*
          * Constructors
@@ -59,7 +59,7 @@ namespace Melmedex.Asm.Services.Kinematic
             _dofNameIndexDictionary = new Dictionary<string, int>();
             _lastValidIncrementDictionary = new Dictionary<string, double>();
             _originalIncrementDictionary = new Dictionary<string, double>();
-            LastValidOriginDictionary = new Point3D();
+            LastValidOrigin = new Point3D();
             _id = jointId;
             _originalJointLocation = originalJointLocation;
             _originalJointOrientation = originalJointOrientation;
@@ -72,7 +72,7 @@ namespace Melmedex.Asm.Services.Kinematic
             _dofNameIndexDictionary = new Dictionary<string, int>();
             _lastValidIncrementDictionary = new Dictionary<string, double>();
             _originalIncrementDictionary = new Dictionary<string, double>();
-            LastValidOriginDictionary = new Point3D();
+            LastValidOrigin = new Point3D();
 
             _id = joint.Id.ToString();
             var baseReferenceFrame = joint.BaseReferenceFrame;

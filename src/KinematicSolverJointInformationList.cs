@@ -148,7 +148,7 @@ namespace Melmedex.Asm.Services.Kinematic
         /// </summary>
         public void SetLastValidJointOrigin(string jointId, Point3D origin)
         {
-            FindExistingKinematicSolverJointInformation(jointId).LastValidOriginDictionary = origin;
+            FindExistingKinematicSolverJointInformation(jointId).LastValidOrigin = origin;
         }
 
         /// <summary>
@@ -158,7 +158,7 @@ namespace Melmedex.Asm.Services.Kinematic
         {
             var jointInfo = this.FirstOrDefault(jnt => jnt.Id == jointId);
             // An unknown joint gives a default Point3D rather than null.
-            return jointInfo != null ? jointInfo.LastValidOriginDictionary : new Point3D();
+            return jointInfo != null ? jointInfo.LastValidOrigin : new Point3D();
         }
     }
 }
