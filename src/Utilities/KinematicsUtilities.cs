@@ -29,18 +29,17 @@ namespace Melmedex.Asm.Services.Kinematic.Utilities
             // terms.
             double[] fullInertiaTensor = orientation.RotateDiagonalTensorToFullTensorArray(principalMomentOfInertia);
 
-            var rotatedFullInertiaTensor = fullInertiaTensor;
-            var Ixx = rotatedFullInertiaTensor[0] + 0.0;
-            var Ixy = rotatedFullInertiaTensor[1] - 0.0;
-            var Ixz = rotatedFullInertiaTensor[2] - 0.0;
+            var Ixx = fullInertiaTensor[0] + 0.0;
+            var Ixy = fullInertiaTensor[1] - 0.0;
+            var Ixz = fullInertiaTensor[2] - 0.0;
             // The tensor is symmetric, so the lower terms reuse the upper ones and are not read
             // from the array.
             var Iyx = Ixy;
-            var Iyy = rotatedFullInertiaTensor[4] + 0.0;
-            var Iyz = rotatedFullInertiaTensor[5] - 0.0;
+            var Iyy = fullInertiaTensor[4] + 0.0;
+            var Iyz = fullInertiaTensor[5] - 0.0;
             var Izx = Ixz;
             var Izy = Iyz;
-            var Izz = rotatedFullInertiaTensor[8] + 0.0;
+            var Izz = fullInertiaTensor[8] + 0.0;
             // Packed order is three diagonal terms then xy, xz, yz, which is the layout
             // CalculatePrincipalMomentsAndAxes expects.
             var IMatrix = new[] { Ixx, Iyy, Izz, Ixy, Ixz, Iyz};
@@ -74,20 +73,20 @@ namespace Melmedex.Asm.Services.Kinematic.Utilities
             mat[0, 2] = mat[2, 0] = inertia[4];
             mat[1, 2] = mat[2, 1] = inertia[5];
 
-            TransformMatrix xf1, xf2;
+            TransformMatrix moments, axes;
             // The first transform carries the principal moments on its diagonal, the second
             // carries the matching axes as columns.
-            new TransformMatrix(mat).Jacob3(out xf1, out xf2);
+            new TransformMatrix(mat).Jacob3(out moments, out axes);
 
             principalMoments = new double[3];
-            principalMoments[0] = xf1.Position(0, 0);
-            principalMoments[1] = xf1.Position(1, 1);
-            principalMoments[2] = xf1.Position(2, 2);
+            principalMoments[0] = moments.Position(0, 0);
+            principalMoments[1] = moments.Position(1, 1);
+            principalMoments[2] = moments.Position(2, 2);
 
             //  x,y and z directions are read as Column Vectors from the transformation matrix
-            xDir = xf2.GetColumn(0);
-            yDir = xf2.GetColumn(1);
-            zDir = xf2.GetColumn(2);
+            xDir = axes.GetColumn(0);
+            yDir = axes.GetColumn(1);
+            zDir = axes.GetColumn(2);
         }
 
         private static void CalculatePrincipalMomentsOfIntertiaForBody(SolverRepManager solverRepMgr, ReferenceData iRef, out double[] principalMassMoments, out double[] principalAxes)
