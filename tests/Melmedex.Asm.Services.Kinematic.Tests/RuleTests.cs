@@ -12,7 +12,7 @@ using Xunit;
 namespace Melmedex.Asm.Services.Kinematic.Tests
 {
     /// <summary>
-    /// The rules the jobs rest on: units, direction finding, dof indices, model size and
+    /// The rules the module rests on: units, direction finding, dof indices, model size and
     /// displacement dofs.
     /// </summary>
     public class RuleTests

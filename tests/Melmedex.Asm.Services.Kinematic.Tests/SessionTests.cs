@@ -14,7 +14,7 @@ using static Melmedex.Asm.Services.Kinematic.Tests.Session;
 namespace Melmedex.Asm.Services.Kinematic.Tests
 {
     /// <summary>
-    /// The interactive jobs, through KinematicSolverManager as the host drives it.
+    /// The interactive session, through KinematicSolverManager as the host drives it.
     /// </summary>
     public class SessionTests
     {
